@@ -141,6 +141,7 @@ public class MenuCamera : MonoBehaviour
 		if (LevelNumber == 0) {
 			gameObject.GetComponent<Generator> ().enabled = true;
 			gameObject.GetComponent<FollowCamera> ().Endless = true;
+			GameObject.Find ("RollerBall").GetComponent<BallForce> ().Endless = true;
 		}
 
 		// Enable input after selecting play.
