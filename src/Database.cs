@@ -382,7 +382,7 @@ public class Database : MonoBehaviour
                 if(w.text == "SC001")
                 {
                     gameObject.GetComponent<Save>().RegisterName();
-                    gameObject.GetComponent<MenuCamera>().LevelSwap();
+                    StartCoroutine(gameObject.GetComponent<MenuCamera>().LevelSwap());
                     gameObject.GetComponent<MenuCamera>().SetUI();
 
                     StartCoroutine(UpdateTimeDelay());
@@ -475,7 +475,7 @@ public class Database : MonoBehaviour
 
             if(gameObject.GetComponent<Save>().Passed_ != 1)
             {
-                Attempts = Attempts += 1;
+                Attempts = (System.Convert.ToSingle(Attempts) + 1).ToString();
             }
 
             WWWForm Form = new WWWForm();

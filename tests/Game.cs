@@ -1,21 +1,36 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Starts the game afresh, as a new launch of the app would, and drives it through the example's commands.
+// Starts the game afresh, as a new launch of the app would, beside a new game server stand-in on a
+// free port, and drives it through the example's commands.
 static class Game
 {
-    public static void Reset()
+    public static GameServer Server;
+
+    public static void Reset(float delay = 30)
     {
+        Server?.Stop();
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "codes.txt"), delay);
+        Environment.SetEnvironmentVariable("GAME_BACKEND", "http://127.0.0.1:" + port);
         PlayerPrefs.DeleteAll();
         EngineHost.Axes.Clear();
         EngineHost.Keys.Clear();
         typeof(InAppPurchase).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
-    public static void Start(string scene)
+    public static void Start(string scene, float delay = 30)
     {
-        Reset();
+        Reset(delay);
         Program.Start(scene);
     }
 
@@ -35,5 +50,19 @@ static class Game
     public static string Text(string name)
     {
         return Find(name).GetComponent<Text>().text;
+    }
+
+    // The server's lines for the requests of that functiontype.
+    public static string[] Sent(string type)
+    {
+        lock (Server.Log)
+        {
+            return Server.Log.Where(line => line.Contains("functiontype=" + type + " ")).ToArray();
+        }
+    }
+
+    public static void Register(string name)
+    {
+        Do("run 0.1", "type NameText " + name, "click MainCamera Database.RegisterUser", "run 1");
     }
 }

@@ -1,9 +1,42 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class StoreTests
 {
+    // Job 20: a declined purchase adds nothing; an approved one adds diamonds and is recorded.
+    [Fact]
+    public void Purchases()
+    {
+        Game.Start("Menu");
+        Game.Register("Ann");
+        Game.Do("click MainCamera MenuCamera.DiamondStore_", "click MainCamera InAppPurchase.BuyDiamonds1", "run 0.1");
+        Assert.Equal("THE PURCHASE WAS FAILEDPaymentDeclined", Game.Text("StoreErrorCode"));
+        Assert.Equal("0", Game.Text("Money"));
+        Assert.Empty(Game.Sent("10"));
+
+        UnityPurchasing.ApprovePurchasesForTests = true;
+        try
+        {
+            Game.Do("click MainCamera InAppPurchase.BuyDiamonds1", "run 0.1");
+        }
+        finally
+        {
+            UnityPurchasing.ApprovePurchasesForTests = false;
+        }
+        Assert.Equal("THE PURCHASE WAS SUCCESSFUL", Game.Text("StoreErrorCode"));
+        Assert.Equal("20", Game.Text("Money"));
+        Assert.Equal(20, PlayerPrefs.GetFloat("Diamonds"));
+        Assert.EndsWith("product_code=plexroll.diamonds1 player_name=Ann -> SC010", Assert.Single(Game.Sent("10")));
+
+        Game.Do("click MainCamera Adverts.SetRemoveAdverts", "click MainCamera InAppPurchase.RemoveAdverts");
+        Assert.Equal("YOU ALREADY HAVE PURCHASED THE ITEM", Game.Text("StoreErrorCode"));
+
+        Game.Do("click MainCamera MenuCamera.DiamondStore_", "click MainCamera MenuCamera.Settings_", "click MainCamera InAppPurchase.RestorePurchases");
+        Assert.Equal("FAILED TO RESTORE THE PURCHASES", Game.Text("RestoreErrorCode"));
+    }
+
     // Job 21: an advert shows at the fifth scene start, and none once adverts are removed.
     [Fact]
     public void AdvertAtTheFifthSceneStart()
