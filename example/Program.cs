@@ -52,8 +52,7 @@ public static class Program
                     Click(Part(GameObject.Find(name), name, words[0]), words[0]);
                     break;
                 case "type":
-                    Part(GameObject.Find(name), name, "Text.text");
-                    GameObject.Find(name).GetComponent<Text>().text = rest;
+                    ((Text)Part(GameObject.Find(name), name, "Text.text")).text = rest;
                     break;
                 case "set":
                     Component component = Part(EngineHost.FindAny(name), name, words[0]);

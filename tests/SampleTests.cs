@@ -19,6 +19,29 @@ public class SampleTests
         Assert.Equal(-10f, Game.Find("Wheel").GetComponent<Rigidbody>().angularVelocity.x, 3);
     }
 
+    // The start: an unknown command or object prints one error line and the loop goes on.
+    [Fact]
+    public void CommandErrorsPrintOneLineAndGoOn()
+    {
+        Game.Start("Menu");
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Assert.True(Program.Execute("jump"));
+            Assert.True(Program.Execute("show Nowhere"));
+            Assert.True(Program.Execute("click MainCamera MenuCamera.Fly"));
+            Assert.True(Program.Execute("load Nowhere"));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal(new[] { "error: unknown command: jump", "error: no object Nowhere", "error: no method MenuCamera.Fly", "error: no scene Nowhere" },
+            output.ToString().Trim().Split(Environment.NewLine));
+    }
+
     // Job 23: one material per shader, an unknown shader throws, Dispose destroys them.
     [Fact]
     public void MaterialFactoryMakesOneMaterialPerShaderAndDisposesThem()

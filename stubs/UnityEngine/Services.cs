@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public enum HideFlags
     {
-        None,
         DontSave
     }
 
@@ -75,8 +74,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static RuntimePlatform platform { get; } = RuntimePlatform.LinuxPlayer;
 
         public static string loadedLevelName
         {
@@ -109,7 +108,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
+        public static int width { get; } = 1080;
     }
 
     public static class QualitySettings

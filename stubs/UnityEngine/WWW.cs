@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's WWW and WWWForm: the form is POSTed url-encoded when the WWW is made,
-// and the answer is kept. The environment variable GAME_BACKEND (such as http://127.0.0.1:8099), when
+// and the body of the answer is kept ("" on failure). The environment variable GAME_BACKEND (such as http://127.0.0.1:8099), when
 // set, replaces the scheme and host of every url, so that runs and tests reach a server on this machine.
 using System;
 using System.Collections.Generic;
@@ -23,7 +23,6 @@ namespace UnityEngine
 
         // The body of the answer; "" on failure.
         public string text = "";
-        public string error;
 
         public WWW(string url, WWWForm form)
         {
@@ -32,14 +31,10 @@ namespace UnityEngine
                 url = backend.TrimEnd('/') + new Uri(url).PathAndQuery;
             try
             {
-                HttpResponseMessage response = client.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result;
-                text = response.Content.ReadAsStringAsync().Result;
-                if (!response.IsSuccessStatusCode)
-                    error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                text = client.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result.Content.ReadAsStringAsync().Result;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = e.GetBaseException().Message;
             }
         }
     }
