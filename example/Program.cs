@@ -41,6 +41,7 @@ public static class Program
         Match match = Regex.Match(line.Trim(), "^(\\S+)\\s*(\"[^\"]*\"|\\S*)\\s*(.*)$");
         string command = match.Groups[1].Value, name = match.Groups[2].Value.Trim('"'), rest = match.Groups[3].Value;
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string all = (name + " " + rest).Trim();
         try
         {
             switch (command)
@@ -60,7 +61,7 @@ public static class Program
                     field.SetValue(component, Convert.ChangeType(rest.Substring(words[0].Length).Trim(), field.FieldType));
                     break;
                 case "axis":
-                    EngineHost.Axes[(name + " " + rest).Substring(0, (name + " " + rest).LastIndexOf(' ')).Trim()] = float.Parse(words.Length > 0 ? words[words.Length - 1] : "");
+                    EngineHost.Axes[all.Substring(0, all.LastIndexOf(' '))] = float.Parse(all.Substring(all.LastIndexOf(' ') + 1));
                     break;
                 case "key":
                     KeyCode key = Enum.Parse<KeyCode>(name);
@@ -77,7 +78,7 @@ public static class Program
                     Found(EngineHost.FindAny(name), name).transform.position = new Vector3(float.Parse(words[0]), float.Parse(words[1]), float.Parse(words[2]));
                     break;
                 case "show":
-                    Show(Found(EngineHost.FindAny((name + " " + rest).Trim()), (name + " " + rest).Trim()));
+                    Show(Found(EngineHost.FindAny(all), all));
                     break;
                 case "prefs":
                     foreach (var pair in EngineHost.Prefs)
@@ -101,7 +102,7 @@ public static class Program
         }
         catch (Exception e)
         {
-            Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+            Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message.Split('\n')[0]);
         }
         return true;
     }
