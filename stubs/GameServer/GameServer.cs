@@ -1,6 +1,7 @@
 // Stand-in for the game's server, which is not rebuilt here: a plain program on 127.0.0.1 that keeps
-// everything in memory and answers the POSTs to /appintegration/functions.php that Database.cs sends,
-// by their field functiontype. It prints one line per request: its fields and its answer.
+// the players, their best times and distances and the used codes in memory, and answers the POSTs to
+// /appintegration/functions.php that Database.cs sends, by their field functiontype. It prints one
+// line per request: its fields and its answer.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,12 +15,8 @@ public class GameServer
 {
     class Player
     {
-        public float TimeOpen;
         public float? Distance;
-        public bool Online;
         public readonly Dictionary<string, float> Times = new Dictionary<string, float>();
-        public readonly Dictionary<string, string> Attempts = new Dictionary<string, string>();
-        public readonly List<string> Purchases = new List<string>();
     }
 
     // Every line printed, for the tests.
@@ -122,9 +119,6 @@ public class GameServer
             return "ER004";
         switch (type)
         {
-            case "2":
-                player.TimeOpen += Parse(fields["time_open"]);
-                break;
             case "3":
                 player.Distance = Math.Max(player.Distance ?? 0, Parse(fields["distance"]));
                 break;
@@ -133,14 +127,6 @@ public class GameServer
                 float time = Parse(fields["time"]);
                 if (!player.Times.ContainsKey(level) || time < player.Times[level])
                     player.Times[level] = time;
-                player.Attempts[level] = fields["attempts"];
-                break;
-            case "5":
-            case "6":
-                player.Online = type == "5";
-                break;
-            case "10":
-                player.Purchases.Add(fields["product_code"]);
                 break;
         }
         return "SC" + type.PadLeft(3, '0');

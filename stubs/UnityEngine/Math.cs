@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's math types (Vector3, Vector2, Quaternion, Color, Mathf, Random),
+// Stand-in for the Unity engine's math types (Vector3, Quaternion, Color, Mathf, Random),
 // written from how the game's scripts call them.
 using System;
 
@@ -60,16 +60,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
-    }
-
-    public struct Vector2
-    {
-        public float x, y;
-
-        public static implicit operator Vector2(Vector3 v)
-        {
-            return new Vector2 { x = v.x, y = v.y };
         }
     }
 

@@ -255,7 +255,8 @@ namespace UnityEngine
     {
         public Vector3 anchoredPosition3D;
 
-        public Vector2 anchoredPosition
+        // Set with a Vector3 by the scripts; its z is left as it was.
+        public Vector3 anchoredPosition
         {
             get { return anchoredPosition3D; }
             set { anchoredPosition3D = new Vector3(value.x, value.y, anchoredPosition3D.z); }

@@ -1,12 +1,8 @@
-// Stand-in for the Unity engine's scene loading (UnityEngine.SceneManagement): the scene named is
-// built at the end of the current frame, by the host's builder (EngineHost.Builder).
+// Stand-in for the Unity engine's scene loading namespace (UnityEngine.SceneManagement): BallForce
+// names it in a using but calls nothing from it. Application.LoadLevel loads the scenes.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName)
-        {
-            EngineHost.pendingScene = sceneName;
-        }
     }
 }

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -87,14 +86,15 @@ namespace UnityEngine
             get { return Array.IndexOf(EngineHost.Scenes, EngineHost.loadedScene); }
         }
 
+        // The scene named is built at the end of the current frame, by the host's builder.
         public static void LoadLevel(string name)
         {
-            SceneManager.LoadScene(name);
+            EngineHost.pendingScene = name;
         }
 
         public static void LoadLevel(int index)
         {
-            SceneManager.LoadScene(EngineHost.Scenes[index]);
+            LoadLevel(EngineHost.Scenes[index]);
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: the form is POSTed url-encoded when the WWW is made,
-// and the body of the answer is kept ("" on failure). The environment variable GAME_BACKEND (such as http://127.0.0.1:8099), when
-// set, replaces the scheme and host of every url, so that runs and tests reach a server on this machine.
+// and the body of the answer is kept ("" on failure). The environment variable GAME_BACKEND (such as
+// http://127.0.0.1:8099), when set, replaces the scheme and host of every url, so that runs and tests
+// reach a server on this machine.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
