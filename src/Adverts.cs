@@ -28,6 +28,7 @@ public class Adverts : MonoBehaviour {
 
         if (Timer < 0 && !Advertisement.isShowing)
         {
+            Timer = 300f;
             StartCoroutine(ShowAd());
         }
         else

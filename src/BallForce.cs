@@ -101,8 +101,9 @@ public class BallForce : MonoBehaviour
     {
         C = GameObject.Find("MainCamera");
 
-        if (gameObject.transform.position.y < -80)
+        if (gameObject.transform.position.y < -80 && !Trigger)
         {
+            Trigger = true;
             StartCoroutine(RegisterAttempt());
         }
 

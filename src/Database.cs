@@ -175,7 +175,7 @@ public class Database : MonoBehaviour
 
         Debug.Log(w.text);
 
-        if (w.text != "Nobody has played this level yet!")
+        if (w.text != "Nobody has played this level yet!" && w.text != string.Empty)
         {
             SplitString = w.text.Split(new string[] { "|" }, System.StringSplitOptions.None);
 
@@ -222,7 +222,7 @@ public class Database : MonoBehaviour
 
         Debug.Log(w.text);
 
-        if (w.text != "Nobody has attempted endless yet!")
+        if (w.text != "Nobody has attempted endless yet!" && w.text != string.Empty)
         {
             SplitString = w.text.Split(new string[] { "|" }, System.StringSplitOptions.None);
 
@@ -431,7 +431,7 @@ public class Database : MonoBehaviour
 
             Debug.Log(w.text);
 
-            if (w.text != "ER004")
+            if (w.text != "ER004" && w.text != string.Empty)
             {
                 TimeOpen = 0;
             }
@@ -549,13 +549,19 @@ public class Database : MonoBehaviour
         StartCoroutine(Offline());
     }
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
-        StartCoroutine(Offline());
+        if (pauseStatus)
+        {
+            StartCoroutine(Offline());
+        }
     }
 
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool hasFocus)
     {
-        StartCoroutine(Online());
+        if (hasFocus)
+        {
+            StartCoroutine(Online());
+        }
     }
 }

@@ -31,8 +31,6 @@ public class Save : MonoBehaviour
 		Username = PlayerPrefs.GetString("Name").ToString();
 
 		gameObject.GetComponent<Database>().PlayersName = Username;
-		// Progress is loaded only when a name is stored or Development is set.
-		if(Username != string.Empty || Development)
 		StartCoroutine(Load());
 
 	}

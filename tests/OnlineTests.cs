@@ -63,6 +63,12 @@ public class OnlineTests
         Assert.Equal(new[] { "Cy", "300s" }, new[] { Game.Text("Name"), Game.Text("Time") });
         Assert.Equal("Bob", GameObject.Find("User1(Clone)").transform.GetChild(1).gameObject.GetComponent<UnityEngine.UI.Text>().text);
         Assert.Single(GameObject.FindGameObjectsWithTag("Leaderboard"));
+
+        // A failed request leaves an empty board.
+        Game.Server.Stop();
+        Game.Do("click MainCamera MenuCamera.Leaderboard", "set MainCamera MenuCamera.LevelNumber 1", "run 0.1", "click MainCamera MenuCamera.Leaderboard", "run 0.1");
+        Assert.True(Game.Find("Message").activeSelf);
+        Assert.False(Game.Find("Name").activeSelf);
     }
 
     // Job 17: a finished level sends its time and the saved attempts plus one.

@@ -36,6 +36,12 @@ public class PlayTests
         Assert.Equal(0, Game.Find("RollerBall").transform.position.y);
         Assert.True(Game.Find("Menu").activeSelf);
         Assert.False(Ball.enabled);
+
+        // In endless mode a fall sends the distance once.
+        Game.Start("Menu");
+        Game.Register("Ann");
+        Game.Do("set MainCamera MenuCamera.LevelNumber 4", "run 0.1", "click MainCamera MenuCamera.LoadLevel", "run 0.1", "move RollerBall 0 -100 0", "run 0.1");
+        Assert.EndsWith("-> SC003", Assert.Single(Game.Sent("3")));
     }
 
     // Job 8: the finish saves the best time and the passed flag, then loads NL_Name; a slower run keeps the best.
@@ -81,9 +87,18 @@ public class PlayTests
         Game.Start("Level_1");
         Game.Do("axis Vertical 1", "run 6");
 
-        Assert.InRange(PlayerPrefs.GetFloat("Level_1"), 2, 4);
+        float best = PlayerPrefs.GetFloat("Level_1");
+        Assert.InRange(best, 2, 4);
+        Assert.Equal(1, PlayerPrefs.GetFloat("Level_1_P"));
         Assert.Equal("Level_2", Application.loadedLevelName);
         Assert.Equal(2, Application.loadedLevel);
+
+        // With no name stored, a slower run keeps the best and a fall counts under the scene's name.
+        Game.Do("load Level_1", "axis Vertical 0", "run 4", "axis Vertical 1", "run 6");
+        Assert.Equal(best, PlayerPrefs.GetFloat("Level_1"));
+        Game.Do("run 0.1", "move RollerBall 0 -100 0", "run 0.1");
+        Assert.Equal(1, PlayerPrefs.GetFloat("Level_2_A"));
+        Assert.False(PlayerPrefs.HasKey("_P") || PlayerPrefs.HasKey("_A"));
     }
 
     // Job 11: the follow camera orbits with Mouse X; in endless mode it stays fixed.

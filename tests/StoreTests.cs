@@ -58,5 +58,20 @@ public class StoreTests
         }
         Assert.Equal(0, PlayerPrefs.GetFloat("NumberOfRestarts"));
         Assert.Equal(shown + 1, Advertisement.ShowCount);
+
+        // The timer runs out while no advert is ready: one advert once it is.
+        Game.Start("Menu");
+        Advertisement.ReadyForTests = false;
+        try
+        {
+            Game.Do("run 301");
+        }
+        finally
+        {
+            Advertisement.ReadyForTests = true;
+        }
+        shown = Advertisement.ShowCount;
+        Game.Do("run 0.1");
+        Assert.Equal(shown + 1, Advertisement.ShowCount);
     }
 }
