@@ -192,7 +192,7 @@ public class Database : MonoBehaviour
             PlayerNumber = 0;
             UserPanel.transform.GetChild(3).gameObject.SetActive(false);
 
-            SetLeaderaboard();
+            SetLeaderboard();
         }
         else
         {
@@ -239,7 +239,7 @@ public class Database : MonoBehaviour
             PlayerNumber = 0;
             UserPanel.transform.GetChild(3).gameObject.SetActive(false);
 
-            SetLeaderaboard();
+            SetLeaderboard();
         }
         else
         {
@@ -252,7 +252,7 @@ public class Database : MonoBehaviour
         }
     }
 
-    public void SetLeaderaboard()
+    public void SetLeaderboard()
     {
         if (PlayerNumber != 0)
         {
@@ -279,7 +279,7 @@ public class Database : MonoBehaviour
                 // Skipping a number
                 StringNumber = StringNumber + 2;
 
-                SetLeaderaboard();
+                SetLeaderboard();
             }
         }
         else
@@ -296,19 +296,19 @@ public class Database : MonoBehaviour
             PlayerNumber = 2;
             StringNumber = 2;
 
-            SetLeaderaboard();
+            SetLeaderboard();
         }
     }
 
     // Send the time after a certain time
-    public IEnumerator TimeTrigerr()
+    public IEnumerator TimeTrigger()
     {
         if (TimeDelay != 0)
         {
             yield return new WaitForSeconds(TimeDelay);
             StartCoroutine(TimeSpent());
 
-            StartCoroutine(TimeTrigerr());
+            StartCoroutine(TimeTrigger());
         }
         else
         {
@@ -316,7 +316,7 @@ public class Database : MonoBehaviour
             yield return new WaitForSeconds(5);
             StartCoroutine(TimeSpent());
 
-            StartCoroutine(TimeTrigerr());
+            StartCoroutine(TimeTrigger());
         }
 
         Debug.Log("Time has been sent!");
@@ -342,7 +342,7 @@ public class Database : MonoBehaviour
             {
                 TimeDelay = float.Parse(w.text);
 
-                StartCoroutine(TimeTrigerr());
+                StartCoroutine(TimeTrigger());
             }
         }
     }
