@@ -36,7 +36,7 @@ public class BallForce : MonoBehaviour
 
     GameObject TouchPanel;
 
-    GameObject C;
+    GameObject MainCamera;
 
 	void Start ()
 	{
@@ -81,16 +81,16 @@ public class BallForce : MonoBehaviour
     {
         if(Endless == false)
         {
-            if(C.GetComponent<Save>().Passed_ != 1)
+            if(MainCamera.GetComponent<Save>().Passed_ != 1)
             {
-                StartCoroutine(C.GetComponent<Save>().Attempt());
+                StartCoroutine(MainCamera.GetComponent<Save>().Attempt());
             }
         }
         else
         {
-            StartCoroutine(C.GetComponent<Save>().SaveGame());
+            StartCoroutine(MainCamera.GetComponent<Save>().SaveGame());
 
-            StartCoroutine(C.GetComponent<Database>().EndlessD());
+            StartCoroutine(MainCamera.GetComponent<Database>().EndlessD());
         }
 
         yield return new WaitForSeconds(0);
@@ -99,7 +99,7 @@ public class BallForce : MonoBehaviour
 
     void Update ()
     {
-        C = GameObject.Find("MainCamera");
+        MainCamera = GameObject.Find("MainCamera");
 
         if (gameObject.transform.position.y < -80 && !Trigger)
         {
@@ -128,7 +128,7 @@ public class BallForce : MonoBehaviour
 
 					movement.z = -CrossPlatformInputManager.GetAxis("Vertical");
 
-					movement = C.transform.TransformDirection(movement);
+					movement = MainCamera.transform.TransformDirection(movement);
 
 					movement.y = 0;
 
@@ -144,7 +144,7 @@ public class BallForce : MonoBehaviour
 
 					movement.z = Input.GetAxis("Vertical");
 
-					movement = C.transform.TransformDirection(movement);
+					movement = MainCamera.transform.TransformDirection(movement);
 
 					movement.y = 0;
 
@@ -170,7 +170,7 @@ public class BallForce : MonoBehaviour
 
 					movement.z = 1;
 
-					movement = C.transform.TransformDirection(movement);
+					movement = MainCamera.transform.TransformDirection(movement);
 
 					movement.y = 0;
 
@@ -186,7 +186,7 @@ public class BallForce : MonoBehaviour
 
 					movement.z = 1;
 
-					movement = C.transform.TransformDirection(movement);
+					movement = MainCamera.transform.TransformDirection(movement);
 
 					movement.y = 0;
 

@@ -74,11 +74,9 @@ public class Save : MonoBehaviour
 		if(gameObject.GetComponent<MenuCamera>().LevelNumber != 1
 		&& gameObject.GetComponent<MenuCamera>().LevelNumber != 0)
 		{
-			float temp = gameObject.GetComponent<MenuCamera>().LevelNumber-1;
-			string temp_2 = "Level_" + temp;
 			// Level N stays locked until "Level_(N-1)" holds a nonzero best time, so level 3
 			// checks "Level_2"; levels 0 and 1 are always open.
-			if(PlayerPrefs.GetFloat(temp_2) == 0)
+			if(PlayerPrefs.GetFloat("Level_" + (gameObject.GetComponent<MenuCamera>().LevelNumber-1)) == 0)
 			{
 				gameObject.GetComponent<MenuCamera>().LevelLocked = true;
 			}
