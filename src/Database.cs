@@ -42,15 +42,15 @@ public class Database : MonoBehaviour
     void Awake()
     {
         // Different devices
-        if (SystemInfo.operatingSystem.ToString().Contains("iOS"))
+        if (SystemInfo.operatingSystem.Contains("iOS"))
         {
             DeviceOS = "1";
         }
-        if (SystemInfo.operatingSystem.ToString().Contains("Android"))
+        if (SystemInfo.operatingSystem.Contains("Android"))
         {
             DeviceOS = "0";
         }
-        if (SystemInfo.operatingSystem.ToString().Contains("Mac"))
+        if (SystemInfo.operatingSystem.Contains("Mac"))
         {
             DeviceOS = "1";
         }
@@ -74,7 +74,7 @@ public class Database : MonoBehaviour
         }
         else
         {
-            LevelName = Application.loadedLevelName.Replace("Level_", string.Empty).ToString();
+            LevelName = Application.loadedLevelName.Replace("Level_", string.Empty);
         }
     }
 
@@ -105,7 +105,7 @@ public class Database : MonoBehaviour
 
         Form.AddField("functiontype", FunctionType);
 
-        Form.AddField("code", GameObject.Find("CodeText").GetComponent<Text>().text.ToString());
+        Form.AddField("code", GameObject.Find("CodeText").GetComponent<Text>().text);
 
         Form.AddField("player_name", PlayersName);
 
@@ -259,7 +259,7 @@ public class Database : MonoBehaviour
             if (StringNumber < SplitString.Length - 1)
             {
                 // Essentially a copy of the user panel
-                var CurrentUser = (GameObject)Instantiate(UserPanel, new Vector3(0, 0, 0), Quaternion.identity);
+                var CurrentUser = Instantiate(UserPanel, new Vector3(0, 0, 0), Quaternion.identity);
 
                 CurrentUser.transform.SetParent(Content.transform);
                 CurrentUser.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -488,7 +488,7 @@ public class Database : MonoBehaviour
 
             Form.AddField("level_id", LevelName);
 
-            Form.AddField("time", LevelTime.ToString());
+            Form.AddField("time", LevelTime);
 
             Form.AddField("attempts", Attempts);
 

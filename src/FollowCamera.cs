@@ -22,7 +22,7 @@ public class FollowCamera : MonoBehaviour {
 	
 	void Start () 
 	{
-		target = GameObject.Find ("RollerBall").gameObject.transform;
+		target = GameObject.Find ("RollerBall").transform;
 
 		StartCoroutine(LateStart());
 	}

@@ -334,7 +334,7 @@ public class MenuCamera : MonoBehaviour
 					Centre = Level; // The Centre of rotation will be the level itself.
 
 					if (gameObject.GetComponent<Save> ().Username != string.Empty) {
-						GameObject.Find ("Levels").GetComponent<UnityEngine.UI.Text> ().text = Level.name.ToString (); // Update UI accordingly.
+						GameObject.Find ("Levels").GetComponent<UnityEngine.UI.Text> ().text = Level.name; // Update UI accordingly.
 					}
 
 				} else {

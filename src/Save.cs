@@ -28,7 +28,7 @@ public class Save : MonoBehaviour
 
 	private void Awake()
 	{
-		Username = PlayerPrefs.GetString("Name").ToString();
+		Username = PlayerPrefs.GetString("Name");
 
 		gameObject.GetComponent<Database>().PlayersName = Username;
 		StartCoroutine(Load());
@@ -133,7 +133,7 @@ public class Save : MonoBehaviour
 		{
 			// Outside the menu the scene name is the key prefix, as in "<scene>_A" for attempts
 			// and "<scene>_P" for passed.
-			LevelName = Application.loadedLevelName+"";
+			LevelName = Application.loadedLevelName;
 			BestTime = PlayerPrefs.GetFloat(Application.loadedLevelName);
 			Attempts = PlayerPrefs.GetFloat(LevelName + "_A");
 			Passed_ = PlayerPrefs.GetFloat(LevelName + "_P");
@@ -142,7 +142,7 @@ public class Save : MonoBehaviour
 	}
 	public void SetBestTime()
 	{
-		GameObject.Find("Best Time").GetComponent<Text>().text = ""+PlayerPrefs.GetFloat("Level_" + gameObject.GetComponent<MenuCamera>().LevelNumber).ToString("F2");
+		GameObject.Find("Best Time").GetComponent<Text>().text = PlayerPrefs.GetFloat("Level_" + gameObject.GetComponent<MenuCamera>().LevelNumber).ToString("F2");
 		BestTime =  PlayerPrefs.GetFloat("Level_" + gameObject.GetComponent<MenuCamera>().LevelNumber);
 	}
 
