@@ -8,7 +8,7 @@ public class MenuTests
         get { return Game.Find("MainCamera").GetComponent<MenuCamera>(); }
     }
 
-    // Job 1: the menu opens on the last played level with its best time, panels hidden.
+    // The menu opens on the last played level with its best time, panels hidden.
     [Fact]
     public void MenuOpensOnTheLastPlayedLevel()
     {
@@ -27,7 +27,7 @@ public class MenuTests
         }
     }
 
-    // Job 2: a level whose previous level has no time is locked.
+    // A level whose previous level has no time is locked.
     [Fact]
     public void LevelWithoutThePreviousTimeIsLocked()
     {
@@ -42,7 +42,7 @@ public class MenuTests
         Assert.False(Game.Find("Play").activeSelf);
     }
 
-    // Job 3: browsing below the first level gives the last, past the last gives endless.
+    // Browsing below the first level gives the last, past the last gives endless.
     [Fact]
     public void BrowsingWrapsAround()
     {
@@ -61,7 +61,7 @@ public class MenuTests
         Assert.False(Game.Find("Padlock").activeSelf);
     }
 
-    // Job 4: each panel opens and closes; closing settings closes the clear check too.
+    // Each panel opens and closes; closing settings closes the clear check too.
     [Fact]
     public void PanelsOpenAndClose()
     {
@@ -82,7 +82,7 @@ public class MenuTests
         Assert.False(Game.Find("Check").activeSelf);
     }
 
-    // Job 5: the graphics setting cycles NICE, BEAUTIFUL, SIMPLE, NICE.
+    // The graphics setting cycles NICE, BEAUTIFUL, SIMPLE, NICE.
     [Fact]
     public void GraphicsCycle()
     {

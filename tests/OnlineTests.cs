@@ -15,7 +15,7 @@ public class OnlineTests
         new WWW("https://game-backend.example/appintegration/functions.php", form);
     }
 
-    // Job 15: sign-up saves the name and switches the UI; a taken name and an empty name are refused.
+    // Sign-up saves the name and switches the UI; a taken name and an empty name are refused.
     [Fact]
     public void RegisterUser()
     {
@@ -37,7 +37,7 @@ public class OnlineTests
         Assert.False(PlayerPrefs.HasKey("Name"));
     }
 
-    // Job 16: leaderboard rows fastest first, an unplayed level's message, the endless board.
+    // Leaderboard rows fastest first, an unplayed level's message, the endless board.
     [Fact]
     public void Leaderboards()
     {
@@ -71,7 +71,7 @@ public class OnlineTests
         Assert.False(Game.Find("Name").activeSelf);
     }
 
-    // Job 17: a finished level sends its time and the saved attempts plus one.
+    // A finished level sends its time and the saved attempts plus one.
     [Fact]
     public void FinishedLevelSendsTimeAndAttempts()
     {
@@ -84,7 +84,7 @@ public class OnlineTests
         Assert.Contains("level_id=1 time=" + time + " attempts=4 -> SC004", Assert.Single(Game.Sent("4")));
     }
 
-    // Job 18: reward codes add diamonds or remove adverts; a used or unknown code fails.
+    // Reward codes add diamonds or remove adverts; a used or unknown code fails.
     [Fact]
     public void RewardCodes()
     {
@@ -106,7 +106,7 @@ public class OnlineTests
         Assert.Equal("FAILED TO REDEEME THE CODE", Game.Text("ErrorCode"));
     }
 
-    // Job 19: online at start, time reports at the server's delay, offline at quit.
+    // Online at start, time reports at the server's delay, offline at quit.
     [Fact]
     public void TimeReportsOnlineAndOffline()
     {

@@ -11,7 +11,7 @@ public class PlayTests
         get { return Game.Find("RollerBall").GetComponent<BallForce>(); }
     }
 
-    // Job 6: Play hides the menu, the ball rolls with the held axis and the timer counts.
+    // Play hides the menu, the ball rolls with the held axis and the timer counts.
     [Fact]
     public void PlayFromTheMenu()
     {
@@ -25,7 +25,7 @@ public class PlayTests
         Assert.Equal(Ball.TimerOrDistance.ToString("F1") + "s", Game.Text("Timer"));
     }
 
-    // Job 7: falling below -80 counts an attempt and reloads the scene.
+    // Falling below -80 counts an attempt and reloads the scene.
     [Fact]
     public void FallingCountsAnAttemptAndReloads()
     {
@@ -44,7 +44,7 @@ public class PlayTests
         Assert.EndsWith("-> SC003", Assert.Single(Game.Sent("3")));
     }
 
-    // Job 8: the finish saves the best time and the passed flag, then loads NL_Name; a slower run keeps the best.
+    // The finish saves the best time and the passed flag, then loads NL_Name; a slower run keeps the best.
     [Fact]
     public void FinishSavesTheBestTime()
     {
@@ -65,7 +65,7 @@ public class PlayTests
         Assert.Equal(best, PlayerPrefs.GetFloat("Level_1"));
     }
 
-    // Job 9: Restart 2 fades the touch panel in and reloads the level.
+    // Restart 2 fades the touch panel in and reloads the level.
     [Fact]
     public void RestartFadesAndReloads()
     {
@@ -80,7 +80,7 @@ public class PlayTests
         Assert.Equal("Level_1", Application.loadedLevelName);
     }
 
-    // Job 10: a Level_N scene keeps its best time under the scene's name and its finish loads the next.
+    // A Level_N scene keeps its best time under the scene's name and its finish loads the next.
     [Fact]
     public void LevelSceneFinishLoadsTheNextLevel()
     {
@@ -101,7 +101,7 @@ public class PlayTests
         Assert.False(PlayerPrefs.HasKey("_P") || PlayerPrefs.HasKey("_A"));
     }
 
-    // Job 11: the follow camera orbits with Mouse X; in endless mode it stays fixed.
+    // The follow camera orbits with Mouse X; in endless mode it stays fixed.
     [Fact]
     public void FollowCameraOrbits()
     {
@@ -119,7 +119,7 @@ public class PlayTests
         Assert.Equal(20, follow.y);
     }
 
-    // Job 12: endless places pieces ahead of the ball, shows the distance and raises the thrust.
+    // Endless places pieces ahead of the ball, shows the distance and raises the thrust.
     [Fact]
     public void EndlessPlacesPiecesAhead()
     {
@@ -135,7 +135,7 @@ public class PlayTests
         Assert.True(Ball.thrust > 10.2f);
     }
 
-    // Job 13: the ball touching a bomb makes an explosion.
+    // The ball touching a bomb makes an explosion.
     [Fact]
     public void BombExplodes()
     {
@@ -146,7 +146,7 @@ public class PlayTests
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
     }
 
-    // Job 14: ClearWithoutName keeps the name; ClearWithName drops it.
+    // ClearWithoutName keeps the name; ClearWithName drops it.
     [Fact]
     public void ClearingProgress()
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 public class SampleTests
 {
-    // Job 22: holding UpArrow for a second spins the wheel and sets its motion amount.
+    // Holding UpArrow for a second spins the wheel and sets its motion amount.
     [Fact]
     public void WheelTurnsWithUpArrow()
     {
@@ -42,7 +42,7 @@ public class SampleTests
             output.ToString().Trim().Split(Environment.NewLine));
     }
 
-    // Job 23: one material per shader, an unknown shader throws, Dispose destroys them.
+    // One material per shader, an unknown shader throws, Dispose destroys them.
     [Fact]
     public void MaterialFactoryMakesOneMaterialPerShaderAndDisposesThem()
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 public class StoreTests
 {
-    // Job 20: a declined purchase adds nothing; an approved one adds diamonds and is recorded.
+    // A declined purchase adds nothing; an approved one adds diamonds and is recorded.
     [Fact]
     public void Purchases()
     {
@@ -37,7 +37,7 @@ public class StoreTests
         Assert.Equal("FAILED TO RESTORE THE PURCHASES", Game.Text("RestoreErrorCode"));
     }
 
-    // Job 21: an advert shows at the fifth scene start, and none once adverts are removed.
+    // An advert shows at the fifth scene start, and none once adverts are removed.
     [Fact]
     public void AdvertAtTheFifthSceneStart()
     {
