@@ -15,7 +15,6 @@ public class Save : MonoBehaviour
 	private string LevelName;
 	public string Username;
 	private bool Once;
-	public bool Development;
 
 	public void RestartScene()
 	{
